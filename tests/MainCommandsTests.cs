@@ -26,19 +26,22 @@ public class MainCommandsTests : IDisposable
         form.Dispose();
     }
 
-    static void Run(SQLiteCommand c, params object[] values)
+    static SQLiteCommand Bind(SQLiteCommand c, object[] values)
     {
         for (int i = 0; i < values.Length; i++)
             c.Parameters[i].Value = values[i];
-        c.ExecuteNonQuery();
+        return c;
+    }
+
+    static void Run(SQLiteCommand c, params object[] values)
+    {
+        Bind(c, values).ExecuteNonQuery();
     }
 
     static List<object[]> Rows(SQLiteCommand c, params object[] values)
     {
-        for (int i = 0; i < values.Length; i++)
-            c.Parameters[i].Value = values[i];
         var rows = new List<object[]>();
-        using (var r = c.ExecuteReader())
+        using (var r = Bind(c, values).ExecuteReader())
             while (r.Read())
             {
                 var row = new object[r.FieldCount];
