@@ -12,8 +12,8 @@ namespace com.bratanix
     public class MainCommands : MainCommandsBase
     {
         /// <summary>
-        /// This is a scratch reference shared by every getter; only the per-command fields keep a
-        /// command.
+        /// This is a scratch reference shared by the getters that add parameters; only the
+        /// per-command fields keep a command.
         /// </summary>
         SQLiteCommand cmd;
 
@@ -97,8 +97,7 @@ namespace com.bratanix
                 if (mQ == null)
                     try
                     {
-                        cmd = new SQLiteCommand("SELECT * FROM QUESTIONS", db);
-                        mQ = cmd;
+                        mQ = new SQLiteCommand("SELECT * FROM QUESTIONS", db);
                     }
                     catch { }
                 return mQ;
@@ -187,8 +186,7 @@ namespace com.bratanix
                 if (mS == null)
                     try
                     {
-                        cmd = new SQLiteCommand("SELECT * FROM SCRIPTS", db);
-                        mS = cmd;
+                        mS = new SQLiteCommand("SELECT * FROM SCRIPTS", db);
                     }
                     catch { }
                 return mS;
@@ -288,8 +286,7 @@ namespace com.bratanix
                     // Ordering by ID is redundant under WHERE ID=?, so ORD alone decides the
                     // sequence.
                     cmd = new SQLiteCommand("SELECT * FROM QUIZ WHERE ID=? ORDER BY ID,ORD", db);
-                    SQLiteParameterCollection p = cmd.Parameters;
-                    p.Add("ID", DbType.Int32);
+                    cmd.Parameters.Add("ID", DbType.Int32);
                     mSQ = cmd;
                 }
                 return mSQ;
@@ -305,8 +302,7 @@ namespace com.bratanix
                     // Because of the LEFT JOIN, a QUIZ row whose QID matches no question still
                     // yields a row, with every QUESTIONS column null, at its ORD position.
                     cmd = new SQLiteCommand("SELECT QUESTIONS.* FROM QUIZ LEFT JOIN QUESTIONS ON QID=QUESTIONS.ID WHERE QUIZ.ID=? ORDER BY QUIZ.ID,ORD", db);
-                    SQLiteParameterCollection p = cmd.Parameters;
-                    p.Add("ID", DbType.Int32);
+                    cmd.Parameters.Add("ID", DbType.Int32);
                     mSFQ = cmd;
                 }
                 return mSFQ;
