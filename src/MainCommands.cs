@@ -140,7 +140,7 @@ namespace com.bratanix
                         p.Add("ID", DbType.Int32);
                         mupdQ = cmd;
                     }
-                    catch { };
+                    catch { }
                 return mupdQ;
             }
         }
@@ -225,7 +225,7 @@ namespace com.bratanix
                         AddStdSParameters(cmd.Parameters);
                         minsS = cmd;
                     }
-                    catch { };
+                    catch { }
                 return minsS;
             }
         }
